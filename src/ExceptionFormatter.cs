@@ -1,0 +1,16 @@
+using System;
+using System.Text;
+
+public static class ExceptionFormatter {
+	public static string bjh(Exception q) {
+		StringBuilder r = new StringBuilder();
+		for(Exception s = q; s != null; s = s.InnerException) {
+			r.AppendLine(s.GetType().FullName + ": " + s.Message);
+		}
+		return r.ToString().TrimEnd();
+	}
+
+	public static string bji(Exception q) {
+		return q.ToString();
+	}
+}
