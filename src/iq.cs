@@ -181,7 +181,7 @@ public sealed class OptionsForm : Form {
 	/// Example: "[NULL:1:12:03:15:08 30:45:00 ab:cd: 7]" gives 2012-03-15 08:30, EnterID "45" and
 	/// StopperCode "00". Group 1 is everything between "[NULL:" and "]".
 	/// </summary>
-	public static Regex HeaderPattern = new Regex(@"^\[NULL:((\d+):(\d+):(\d{2}):(\d{2}):(\d{2}) (\d{2}):(\d{2}):(\d{2}) ([^:]{1,5}):([^:]{1,5}): (\d+))\]");
+	public static Regex HeaderPattern = new Regex(@"^\[NULL:((\d+):(\d+):(\d{2}):(\d{2}):(\d{2}) (\d{2}):(\d{2}):(\d{2}) ([^:]{1,7}):([^:]{1,5}): (\d+))\]");
 	public static string FormatHeader(string q) {
 		Match r = OptionsForm.HeaderPattern.Match(q);
 		if(r.Success) {
@@ -189,7 +189,7 @@ public sealed class OptionsForm : Form {
 			string extension = string.Empty;
 			// Group 2 is not optional, so this holds on every match.
 			if(r.Groups[2].Success) {
-				extension = IniFile.sc(string.Empty, "MaskExtension", ".bat");
+				extension = IniFile.sc(string.Empty, "MaskExtension", ".bat").Trim('"');
 			}
 			// Seconds are always 0. A month above 12 or a day past the month's end throws
 			// ArgumentOutOfRangeException, and a very long first number overflows int.Parse.
@@ -207,7 +207,7 @@ public sealed class OptionsForm : Form {
 			// When ScriptRouter still holds the default template, it is swapped for the header
 			// text up to "]" before the placeholder replacements run. Those replacements then act
 			// on the header text itself, every occurrence.
-			return IniFile.sc(string.Empty, "ScriptRouter", "Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))").Replace("Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))", q.Remove(q.IndexOf("]"))).Replace("License:", control).Replace("OnAir=", dateTime.ToString("yyyy-MM-dd")).Replace(" yearmondate=", dateTime.ToString("yyyyMMdd")).Replace(" yeardays=", dateTime.ToString("yyyy-DDD")).Replace(" starttime=", dateTime.ToString("HH:mm:ss")).Replace(" starthourtime=", dateTime.ToString("HH:mm")).Replace(" Marker=", dateTime.ToString("HH:mm:ss.ff")).Replace(" EnterID=", enterId).Replace(" StopperCode=", stopperCode).Replace(" SegmentTitle=", extension).Replace(" Text=", folder).Replace(":NULL:", ":").Trim();
+			return IniFile.sc(string.Empty, "ScriptRouter", "Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))").Replace("Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))", q.Remove(q.IndexOf("]"))).Replace("License:", control).Replace("OnAir=", dateTime.ToString("yyyy-MM-dd")).Replace(" yearmondate=", dateTime.ToString("yyyyMMdd")).Replace(" yeardays=", dateTime.ToString("yyyy-") + dateTime.DayOfYear.ToString("000")).Replace(" starttime=", dateTime.ToString("HH:mm:ss")).Replace(" starthourtime=", dateTime.ToString("HH:mm")).Replace(" Marker=", dateTime.ToString("HH:mm:ss.ff")).Replace(" EnterID=", enterId).Replace(" StopperCode=", stopperCode).Replace(" SegmentTitle=", extension).Replace(" Text=", folder).Replace(":NULL:", ":").Trim();
 		}
 		// Throws ArgumentOutOfRangeException when q has no "]", since IndexOf returns -1.
 		return q.Remove(q.IndexOf("]"));
