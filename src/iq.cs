@@ -508,8 +508,10 @@ public sealed class PrerequisiteForm : Form {
 		if(registryKey == null) {
 			return true;
 		}
-		if((string)registryKey.GetValue("EX_ENCODER") == "true") {
-			return true;
+		using(registryKey) {
+			if((string)registryKey.GetValue("EX_ENCODER") == "true") {
+				return true;
+			}
 		}
 		return false;
 	}
@@ -534,7 +536,9 @@ public sealed class PrerequisiteForm : Form {
 		}
 		// Null when the key or Path is missing. The folder button appends "Scripts\\" directly, so
 		// Path must end with a backslash.
-		return (string)registryKey.GetValue("Path");
+		using(registryKey) {
+			return (string)registryKey.GetValue("Path");
+		}
 	}
 	/// <summary>
 	/// A 32-bit process on 64-bit Windows sees x86 with PROCESSOR_ARCHITEW6432 set, so it reports
