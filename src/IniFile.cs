@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.IO;
 
 public static class IniFile {
-	public static readonly string ru = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+	public static readonly string AppFolder = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
 	private static string FilePath {
 		get {
-			return IniFile.ru + "Settings.ini";
+			return IniFile.AppFolder + "Settings.ini";
 		}
 	}
 
-	public static string sc(string q, string r, string s) {
+	public static string ReadString(string q, string r, string s) {
 		if(!File.Exists(IniFile.FilePath)) {
 			return s;
 		}
@@ -26,15 +26,15 @@ public static class IniFile {
 		return s;
 	}
 
-	public static bool sd(string q, bool r) {
+	public static bool ReadBool(string q, bool r) {
 		bool value;
-		if(bool.TryParse(IniFile.sc(string.Empty, q, null), out value)) {
+		if(bool.TryParse(IniFile.ReadString(string.Empty, q, null), out value)) {
 			return value;
 		}
 		return r;
 	}
 
-	public static void ry(string q, string r) {
+	public static void WriteString(string q, string r) {
 		List<string> lines = new List<string>();
 		if(File.Exists(IniFile.FilePath)) {
 			lines.AddRange(File.ReadAllLines(IniFile.FilePath));

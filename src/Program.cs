@@ -11,7 +11,7 @@ internal static class Program {
 		Application.ThreadException += delegate(object q, ThreadExceptionEventArgs r) {
 			new ErrorReportForm(r.Exception).ShowDialog();
 		};
-		if(!IniFile.sd(LicenseForm.StatusKey, false)) {
+		if(!IniFile.ReadBool(LicenseForm.StatusKey, false)) {
 			new LicenseForm().ShowDialog();
 		}
 		SettingsStore settings = new SettingsStore();

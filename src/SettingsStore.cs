@@ -13,6 +13,6 @@ public sealed class SettingsStore {
 
 	public void SetValue(string q, string r) {
 		this.values[q] = r;
-		IniFile.ry(q, r);
+		IniFile.WriteString(q, r);
 	}
 }

@@ -79,19 +79,19 @@ public sealed class LicenseForm : Form {
 			this.LicenseForm_Load(q, r);
 		};
 		base.FormClosing += delegate(object q, FormClosingEventArgs r) {
-			if(!IniFile.sd(LicenseForm.StatusKey, false)) {
+			if(!IniFile.ReadBool(LicenseForm.StatusKey, false)) {
 				this.buttonDisagree_Click(null, null);
 			}
 		};
 		base.ResumeLayout(false);
 	}
 	private void LicenseForm_Load(object q, EventArgs r) {
-		this.richTextBoxTerms.LoadFile(IniFile.ru + "RegistryEULA.rtf");
+		this.richTextBoxTerms.LoadFile(IniFile.AppFolder + "RegistryEULA.rtf");
 	}
 	private void buttonAccept_Click(object q, EventArgs r) {
 		// Must be written before Close. FormClosing runs the disagree path, which deletes the
 		// terms file and exits, whenever this status is not true.
-		IniFile.ry(LicenseForm.StatusKey, "True");
+		IniFile.WriteString(LicenseForm.StatusKey, "True");
 		Thread.Sleep(500);
 		base.Close();
 	}
@@ -100,8 +100,8 @@ public sealed class LicenseForm : Form {
 	/// with code 1.
 	/// </summary>
 	private void buttonDisagree_Click(object q, EventArgs r) {
-		File.Delete(IniFile.ru + "RegistryEULA.rtf");
-		IniFile.ry(LicenseForm.StatusKey, "Delete");
+		File.Delete(IniFile.AppFolder + "RegistryEULA.rtf");
+		IniFile.WriteString(LicenseForm.StatusKey, "Delete");
 		Environment.Exit(1);
 	}
 }
@@ -189,7 +189,7 @@ public sealed class OptionsForm : Form {
 			string extension = string.Empty;
 			// Group 2 is not optional, so this holds on every match.
 			if(r.Groups[2].Success) {
-				extension = IniFile.sc(string.Empty, "MaskExtension", ".bat").Trim('"');
+				extension = IniFile.ReadString(string.Empty, "MaskExtension", ".bat").Trim('"');
 			}
 			// Seconds are always 0. A month above 12 or a day past the month's end throws
 			// ArgumentOutOfRangeException, and a very long first number overflows int.Parse.
@@ -198,16 +198,16 @@ public sealed class OptionsForm : Form {
 			string stopperCode = r.Groups[9].Value;
 			string folder = string.Empty;
 			if(r.Groups[10].Value.ToLower() == "segment") {
-				folder = IniFile.sc(string.Empty, "ScriptsFolder", "C:\\ProgramData\\SellJuice\\Scripts\\").Trim('"');
+				folder = IniFile.ReadString(string.Empty, "ScriptsFolder", "C:\\ProgramData\\SellJuice\\Scripts\\").Trim('"');
 			} else if(r.Groups[10].Value.ToLower() == "msgtext") {
-				folder = IniFile.sc(string.Empty, "ScriptFolder", "Scripts\\").Trim('"');
+				folder = IniFile.ReadString(string.Empty, "ScriptFolder", "Scripts\\").Trim('"');
 			} else if(r.Groups[10].Value.ToLower() == "msgmp3") {
-				folder = IniFile.sc(string.Empty, "MaskFolder", "%DB_FOLDER%").Trim('"');
+				folder = IniFile.ReadString(string.Empty, "MaskFolder", "%DB_FOLDER%").Trim('"');
 			}
 			// When ScriptRouter still holds the default template, it is swapped for the header
 			// text up to "]" before the placeholder replacements run. Those replacements then act
 			// on the header text itself, every occurrence.
-			return IniFile.sc(string.Empty, "ScriptRouter", "Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))").Replace("Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))", q.Remove(q.IndexOf("]"))).Replace("License:", control).Replace("OnAir=", dateTime.ToString("yyyy-MM-dd")).Replace(" yearmondate=", dateTime.ToString("yyyyMMdd")).Replace(" yeardays=", dateTime.ToString("yyyy-") + dateTime.DayOfYear.ToString("000")).Replace(" starttime=", dateTime.ToString("HH:mm:ss")).Replace(" starthourtime=", dateTime.ToString("HH:mm")).Replace(" Marker=", dateTime.ToString("HH:mm:ss.ff")).Replace(" EnterID=", enterId).Replace(" StopperCode=", stopperCode).Replace(" SegmentTitle=", extension).Replace(" Text=", folder).Replace(":NULL:", ":").Trim();
+			return IniFile.ReadString(string.Empty, "ScriptRouter", "Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))").Replace("Title(@CONTROL) Command(Segment_Done Commit(TRUE) SName(@SNAME) SegmentID(@CONTROL))", q.Remove(q.IndexOf("]"))).Replace("License:", control).Replace("OnAir=", dateTime.ToString("yyyy-MM-dd")).Replace(" yearmondate=", dateTime.ToString("yyyyMMdd")).Replace(" yeardays=", dateTime.ToString("yyyy-") + dateTime.DayOfYear.ToString("000")).Replace(" starttime=", dateTime.ToString("HH:mm:ss")).Replace(" starthourtime=", dateTime.ToString("HH:mm")).Replace(" Marker=", dateTime.ToString("HH:mm:ss.ff")).Replace(" EnterID=", enterId).Replace(" StopperCode=", stopperCode).Replace(" SegmentTitle=", extension).Replace(" Text=", folder).Replace(":NULL:", ":").Trim();
 		}
 		// Throws ArgumentOutOfRangeException when q has no "]", since IndexOf returns -1.
 		return q.Remove(q.IndexOf("]"));
@@ -222,7 +222,7 @@ public sealed class OptionsForm : Form {
 			q.Text = this.settings.GetValue(q.Tag.ToString());
 			return;
 		}
-		q.Text = IniFile.sc(string.Empty, q.Tag.ToString(), q.Text);
+		q.Text = IniFile.ReadString(string.Empty, q.Tag.ToString(), q.Text);
 	}
 	/// <summary>
 	/// Stored wrapped in double quotes and trimmed of them on load. FormatHeader trims them too, so
@@ -237,7 +237,7 @@ public sealed class OptionsForm : Form {
 			q.Text = this.settings.GetValue(q.Tag.ToString()).Trim('"');
 			return;
 		}
-		q.Text = IniFile.sc(string.Empty, q.Tag.ToString(), q.Text).Trim('"');
+		q.Text = IniFile.ReadString(string.Empty, q.Tag.ToString(), q.Text).Trim('"');
 	}
 	private void BindCheckBox(CheckBox q, bool r) {
 		q.CheckedChanged += new EventHandler(this.checkBox_CheckedChanged);
@@ -246,7 +246,7 @@ public sealed class OptionsForm : Form {
 			q.Checked = Convert.ToBoolean(this.settings.GetValue(q.Tag.ToString()));
 			return;
 		}
-		q.Checked = IniFile.sd(q.Tag.ToString(), r);
+		q.Checked = IniFile.ReadBool(q.Tag.ToString(), r);
 	}
 	private void textBox_TextChanged(object q, EventArgs r) {
 		TextBox textBox = (TextBox)q;
@@ -483,8 +483,8 @@ public sealed class PrerequisiteForm : Form {
 	public PrerequisiteForm(SettingsStore q) {
 		this.InitializeComponent();
 		this.settings = q;
-		this.SelectOrAdd(this.comboBoxDatabasePath, this.settings.HasKey("DBpath") ? this.settings.GetValue("DBpath") : IniFile.sc(string.Empty, "DBpath", "C:\\ProgramData\\SellJuice\\PyrodigitalBI.mdf"));
-		this.SelectOrAdd(this.comboBoxBackupPath, this.settings.HasKey("BackupPath") ? this.settings.GetValue("BackupPath") : IniFile.sc(string.Empty, "BackupPath", "C:\\R_BACKUP\\"));
+		this.SelectOrAdd(this.comboBoxDatabasePath, this.settings.HasKey("DBpath") ? this.settings.GetValue("DBpath") : IniFile.ReadString(string.Empty, "DBpath", "C:\\ProgramData\\SellJuice\\PyrodigitalBI.mdf"));
+		this.SelectOrAdd(this.comboBoxBackupPath, this.settings.HasKey("BackupPath") ? this.settings.GetValue("BackupPath") : IniFile.ReadString(string.Empty, "BackupPath", "C:\\R_BACKUP\\"));
 		this.installedPath = PrerequisiteForm.GetInstalledPath();
 		if(this.installedPath == null) {
 			this.buttonOpenScriptFolder.Enabled = false;

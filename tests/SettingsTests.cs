@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class SettingsTests {
-	private static readonly string SettingsPath = IniFile.ru + "Settings.ini";
+	private static readonly string SettingsPath = IniFile.AppFolder + "Settings.ini";
 
 	[Fact]
 	public void FormatHeaderFillsTheScriptRouterTemplate() {
@@ -25,16 +25,16 @@ public class SettingsTests {
 	[Fact]
 	public void IniFileReadsAndWritesKeysBySection() {
 		File.WriteAllText(SettingsTests.SettingsPath, "Mode=a=b\n[Other]\nMode=c\n");
-		Assert.Equal("a=b", IniFile.sc(string.Empty, "Mode", "x"));
-		Assert.Equal("c", IniFile.sc("Other", "Mode", "x"));
-		Assert.Equal("x", IniFile.sc("Other", "Missing", "x"));
-		IniFile.ry("Mode", "d");
-		IniFile.ry(LicenseForm.StatusKey, "Delete");
-		Assert.Equal("d", IniFile.sc(string.Empty, "Mode", "x"));
-		Assert.Equal("c", IniFile.sc("Other", "Mode", "x"));
-		Assert.Null(IniFile.sc("Other", LicenseForm.StatusKey, null));
-		Assert.True(IniFile.sd(LicenseForm.StatusKey, true));
-		Assert.False(IniFile.sd(LicenseForm.StatusKey, false));
+		Assert.Equal("a=b", IniFile.ReadString(string.Empty, "Mode", "x"));
+		Assert.Equal("c", IniFile.ReadString("Other", "Mode", "x"));
+		Assert.Equal("x", IniFile.ReadString("Other", "Missing", "x"));
+		IniFile.WriteString("Mode", "d");
+		IniFile.WriteString(LicenseForm.StatusKey, "Delete");
+		Assert.Equal("d", IniFile.ReadString(string.Empty, "Mode", "x"));
+		Assert.Equal("c", IniFile.ReadString("Other", "Mode", "x"));
+		Assert.Null(IniFile.ReadString("Other", LicenseForm.StatusKey, null));
+		Assert.True(IniFile.ReadBool(LicenseForm.StatusKey, true));
+		Assert.False(IniFile.ReadBool(LicenseForm.StatusKey, false));
 	}
 
 	[Fact]
@@ -44,7 +44,7 @@ public class SettingsTests {
 		form.Show();
 		Assert.Contains("I DISAGREE", form.Controls["richTextBoxTOS"].Text);
 		((Button)form.AcceptButton).PerformClick();
-		Assert.True(IniFile.sd(LicenseForm.StatusKey, false));
+		Assert.True(IniFile.ReadBool(LicenseForm.StatusKey, false));
 		Assert.True(form.IsDisposed);
 	}
 
@@ -59,7 +59,7 @@ public class SettingsTests {
 		Assert.Equal("/srv/scripts/", options.Controls.Find("textBoxPathLicense", true)[0].Text);
 		Assert.Equal("/srv/db.mdf", prerequisite.Controls.Find("comboBoxFilePath", true)[0].Text);
 		options.Controls.Find("textBoxMask", true)[0].Text = ".mp3";
-		Assert.Equal("\".mp3\"", IniFile.sc(string.Empty, "MaskExtension", null));
+		Assert.Equal("\".mp3\"", IniFile.ReadString(string.Empty, "MaskExtension", null));
 		options.Controls.Find("textBoxBase", true)[0].Text = "Run SegmentTitle= Text=";
 		Assert.Equal("Run.mp3/srv/scripts/", OptionsForm.FormatHeader("[NULL:1:12:03:15:08 30:45:00 segment:cd: 7]"));
 		Assert.False(prerequisite.Controls.Find("buttonCancel", true)[0].Enabled);
