@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
 public static class AppInfo {
-	public static string asl {
+	public static string NameAndVersion {
 		get {
 			return Application.ProductName + " " + Application.ProductVersion;
 		}

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 
 public static class ExceptionFormatter {
-	public static string bjh(Exception q) {
+	public static string FormatMessages(Exception q) {
 		StringBuilder r = new StringBuilder();
 		for(Exception s = q; s != null; s = s.InnerException) {
 			r.AppendLine(s.GetType().FullName + ": " + s.Message);
@@ -10,7 +10,7 @@ public static class ExceptionFormatter {
 		return r.ToString().TrimEnd();
 	}
 
-	public static string bji(Exception q) {
+	public static string FormatDetails(Exception q) {
 		return q.ToString();
 	}
 }

@@ -16,7 +16,7 @@ internal static class Program {
 		}
 		SettingsStore settings = new SettingsStore();
 		Form form = new Form();
-		form.Text = AppInfo.asl;
+		form.Text = AppInfo.NameAndVersion;
 		form.AutoSize = true;
 		form.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 		form.StartPosition = FormStartPosition.CenterScreen;

@@ -409,12 +409,12 @@ public sealed class ErrorReportForm : Form {
 		stringBuilder.AppendLine();
 		stringBuilder.AppendLine("===============================");
 		stringBuilder.AppendLine("未處理的程式錯誤 - 詳細資訊");
-		stringBuilder.AppendLine(ExceptionFormatter.bjh(this.exception));
-		stringBuilder.AppendLine("訊息: " + AppInfo.asl);
+		stringBuilder.AppendLine(ExceptionFormatter.FormatMessages(this.exception));
+		stringBuilder.AppendLine("訊息: " + AppInfo.NameAndVersion);
 		stringBuilder.AppendLine("檔案路徑: " + Application.ExecutablePath);
 		stringBuilder.AppendLine();
 		stringBuilder.AppendLine("錯誤訊息:");
-		stringBuilder.Append(ExceptionFormatter.bji(this.exception));
+		stringBuilder.Append(ExceptionFormatter.FormatDetails(this.exception));
 		// The UTF-8 bytes of one URL-encoded field match the form-urlencoded header. Passing post
 		// data makes Navigate send a POST.
 		byte[] postData = Encoding.UTF8.GetBytes("comments=" + HttpUtility.UrlEncode(stringBuilder.ToString()));

@@ -9,9 +9,9 @@ public class ErrorReportTests {
 		ErrorReportForm form = new ErrorReportForm(exception);
 		form.Show();
 		form.Close();
-		string details = ExceptionFormatter.bjh(exception);
+		string details = ExceptionFormatter.FormatMessages(exception);
 		Assert.Contains("System.InvalidOperationException: outer", details);
 		Assert.Contains("System.IO.IOException: inner", details);
-		Assert.Contains("System.IO.IOException: inner", ExceptionFormatter.bji(exception));
+		Assert.Contains("System.IO.IOException: inner", ExceptionFormatter.FormatDetails(exception));
 	}
 }
