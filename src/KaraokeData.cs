@@ -1,9 +1,9 @@
 using DirectShowLib.Dvd;
 
 public sealed class KaraokeData {
-	public byte apk;
-	public bool apl;
-	public bool apm;
-	public DvdKaraokeAssignment apn;
-	public DvdKaraokeContents[] apo;
+	public byte Version;
+	public bool MasterOfCeremoniesInGuideVocal1;
+	public bool Duet;
+	public DvdKaraokeAssignment ChannelAssignment;
+	public DvdKaraokeContents[] ChannelContents;
 }

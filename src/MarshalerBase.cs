@@ -2,13 +2,13 @@ using System;
 using System.Runtime.InteropServices;
 
 internal abstract class MarshalerBase : ICustomMarshaler {
-	protected object bcx;
+	protected object managedObject;
 
 	protected MarshalerBase(string q) {
 	}
 
 	public IntPtr MarshalManagedToNative(object q) {
-		this.bcx = q;
+		this.managedObject = q;
 		return Marshal.AllocCoTaskMem(this.GetNativeDataSize());
 	}
 

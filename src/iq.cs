@@ -111,23 +111,23 @@ internal sealed class KaraokeDataMarshaler : MarshalerBase {
 	}
 
 	public override object MarshalNativeToManaged(IntPtr q) {
-		// bcx must hold a KaraokeData, or r is null and the first store throws. Results land in
+		// managedObject must hold a KaraokeData, or r is null and the first store throws. Results land in
 		// that object, and the return is always null.
-		KaraokeData r = this.bcx as KaraokeData;
-		r.apk = Marshal.ReadByte(q);
+		KaraokeData r = this.managedObject as KaraokeData;
+		r.Version = Marshal.ReadByte(q);
 		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(typeof(byte)));
 		q = (IntPtr)(q.ToInt64() + 3L);
 		// bool marshals as a 4-byte Win32 BOOL, so each flag is read as an Int32. The byte sits at
 		// 0, three padding bytes follow, the flags sit at 4 and 8, and the assignment sits at 12.
-		r.apl = (Marshal.ReadInt32(q) != 0);
+		r.MasterOfCeremoniesInGuideVocal1 = (Marshal.ReadInt32(q) != 0);
 		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(typeof(bool)));
-		r.apm = (Marshal.ReadInt32(q) != 0);
+		r.Duet = (Marshal.ReadInt32(q) != 0);
 		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(typeof(bool)));
-		r.apn = (DvdKaraokeAssignment)Marshal.ReadInt32(q);
+		r.ChannelAssignment = (DvdKaraokeAssignment)Marshal.ReadInt32(q);
 		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(Enum.GetUnderlyingType(typeof(DvdKaraokeAssignment))));
-		r.apo = new DvdKaraokeContents[8];
+		r.ChannelContents = new DvdKaraokeContents[8];
 		for(int i = 0;i < 8;i++) {
-			r.apo[i] = (DvdKaraokeContents)Marshal.ReadInt16(q);
+			r.ChannelContents[i] = (DvdKaraokeContents)Marshal.ReadInt16(q);
 			// The pointer advances by the enum's underlying size but the read is fixed at Int16.
 			// The two must agree or later entries shift. The size of 32 holds only as 12 + 4 + 8 ×
 			// 2.

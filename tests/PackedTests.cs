@@ -61,12 +61,12 @@ public class PackedTests {
 		} finally {
 			marshaler.CleanUpNativeData(native);
 		}
-		Assert.Equal(7, data.apk);
-		Assert.False(data.apl);
-		Assert.True(data.apm);
-		Assert.Equal((DvdKaraokeAssignment)5, data.apn);
+		Assert.Equal(7, data.Version);
+		Assert.False(data.MasterOfCeremoniesInGuideVocal1);
+		Assert.True(data.Duet);
+		Assert.Equal((DvdKaraokeAssignment)5, data.ChannelAssignment);
 		for(int i = 0; i < 8; i++) {
-			Assert.Equal((DvdKaraokeContents)(100 + i), data.apo[i]);
+			Assert.Equal((DvdKaraokeContents)(100 + i), data.ChannelContents[i]);
 		}
 	}
 }
