@@ -115,23 +115,23 @@ internal sealed class KaraokeDataMarshaler : MarshalerBase {
 		// that object, and the return is always null.
 		KaraokeData r = this.managedObject as KaraokeData;
 		r.Version = Marshal.ReadByte(q);
-		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(typeof(byte)));
+		q = (IntPtr)(q.ToInt64() + Marshal.SizeOf(typeof(byte)));
 		q = (IntPtr)(q.ToInt64() + 3L);
 		// bool marshals as a 4-byte Win32 BOOL, so each flag is read as an Int32. The byte sits at
 		// 0, three padding bytes follow, the flags sit at 4 and 8, and the assignment sits at 12.
 		r.MasterOfCeremoniesInGuideVocal1 = (Marshal.ReadInt32(q) != 0);
-		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(typeof(bool)));
+		q = (IntPtr)(q.ToInt64() + Marshal.SizeOf(typeof(bool)));
 		r.Duet = (Marshal.ReadInt32(q) != 0);
-		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(typeof(bool)));
+		q = (IntPtr)(q.ToInt64() + Marshal.SizeOf(typeof(bool)));
 		r.ChannelAssignment = (DvdKaraokeAssignment)Marshal.ReadInt32(q);
-		q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(Enum.GetUnderlyingType(typeof(DvdKaraokeAssignment))));
+		q = (IntPtr)(q.ToInt64() + Marshal.SizeOf(Enum.GetUnderlyingType(typeof(DvdKaraokeAssignment))));
 		r.ChannelContents = new DvdKaraokeContents[8];
-		for(int i = 0;i < 8;i++) {
+		for(int i = 0;i < r.ChannelContents.Length;i++) {
 			r.ChannelContents[i] = (DvdKaraokeContents)Marshal.ReadInt16(q);
 			// The pointer advances by the enum's underlying size but the read is fixed at Int16.
 			// The two must agree or later entries shift. The size of 32 holds only as 12 + 4 + 8 ×
 			// 2.
-			q = (IntPtr)(q.ToInt64() + (long)Marshal.SizeOf(Enum.GetUnderlyingType(typeof(DvdKaraokeContents))));
+			q = (IntPtr)(q.ToInt64() + Marshal.SizeOf(Enum.GetUnderlyingType(typeof(DvdKaraokeContents))));
 		}
 		return null;
 	}
