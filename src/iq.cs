@@ -560,15 +560,15 @@ public sealed class PrerequisiteForm : Form {
 	/// Selecting raises TextChanged, which stores it in settings.
 	/// </summary>
 	private void SelectOrAdd(ComboBox q, string r) {
-		bool flag = false;
+		bool found = false;
 		foreach(object item in q.Items) {
 			if(q.GetItemText(item) == r) {
 				q.SelectedItem = item;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if(!flag) {
+		if(!found) {
 			q.Items.Add(r);
 			q.SelectedIndex = q.Items.Count - 1;
 		}
